@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Resources;
+using System.Windows;
+using System.Xml.Linq;
+using System.IO.IsolatedStorage;
+using System.IO;
+
+
+namespace ArtLove
+{
+    public class PainterList : List<Painter>
+    {
+        /// <summary>
+        /// Replaces the list's contents with one Painter per PAINTER element anywhere in the
+        /// bundled XML resource.
+        /// </summary>
+        public void Load(string strXMLFile)
+        {
+                 // The path is relative to the app package; a missing resource makes retval null
+                 // and the next line throws.
+                 StreamResourceInfo retval = App.GetResourceStream(new Uri(strXMLFile, UriKind.Relative));
+
+
+                 StreamReader sr = new StreamReader(retval.Stream);
+
+                    var xdoc = XDocument.Load(sr);
+                    var painters =
+                        from s in xdoc.Descendants("PAINTER")
+                        select new Painter (s);
+                    this.Clear();
+                    this.AddRange(painters);
+
+                    sr.Close();
+
+        }
+        public void Save(string strXMLFile)
+        {
+            try
+            {
+                // Wraps every painter's Information under one root element named PAINTER.
+                XElement painters = new XElement("PAINTER",
+                    from p in this
+                    select p.Information
+                    );
+                
+                // FileMode.Open needs the file to exist already; a failure here or in saving is
+                // shown to the user as a message, not thrown.
+                IsolatedStorageFileStream fs = new IsolatedStorageFileStream(strXMLFile, FileMode.Open, IsolatedStorageFile.GetUserStoreForApplication());
+                painters.Save(fs);
+                fs.Close();
+            }
+            catch (Exception ex)
+            { MessageBox.Show(ex.Message); }
+        }
+    }
+}
