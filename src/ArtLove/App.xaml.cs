@@ -149,15 +149,14 @@ namespace ArtLove
         }
 
         /// <summary>
-        /// OpenOrCreate does not truncate, so a value shorter than the stored one leaves the old
-        /// text's tail after the new text.
+        /// Create replaces whatever the file held before with the value.
         /// </summary>
         void SaveDataToIsolatedStorage(string isoFileName, string value)
         {
             IsolatedStorageFile isolatedStorage = IsolatedStorageFile.GetUserStoreForApplication();
 
             IsolatedStorageFileStream stream = isolatedStorage.OpenFile(isoFileName,
-                System.IO.FileMode.OpenOrCreate);
+                System.IO.FileMode.Create);
 
             StreamWriter writer = new StreamWriter(stream);
             writer.Write(value);

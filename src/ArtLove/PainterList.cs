@@ -45,9 +45,9 @@ namespace ArtLove
                     select p.Information
                     );
                 
-                // FileMode.Open needs the file to exist already; a failure here or in saving is
-                // shown to the user as a message, not thrown.
-                IsolatedStorageFileStream fs = new IsolatedStorageFileStream(strXMLFile, FileMode.Open, IsolatedStorageFile.GetUserStoreForApplication());
+                // FileMode.Truncate needs the file to exist already and empties it first; a failure
+                // here or in saving is shown to the user as a message, not thrown.
+                IsolatedStorageFileStream fs = new IsolatedStorageFileStream(strXMLFile, FileMode.Truncate, IsolatedStorageFile.GetUserStoreForApplication());
                 painters.Save(fs);
                 fs.Close();
             }

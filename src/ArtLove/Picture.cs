@@ -5,8 +5,6 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 
 namespace ArtLove
 {
