@@ -44,11 +44,10 @@ namespace Phone
                 switch (words.FirstOrDefault())
                 {
                     case "tap":
-                        (Screen.Find(Frame.CurrentPage, rest) ?? throw new ArgumentException("nothing named " + rest + " is shown")).RaiseTap();
+                        Shown(rest).RaiseTap();
                         break;
                     case "bar":
-                        var item = Frame.CurrentPage.ApplicationBar?.Buttons.Cast<ApplicationBarMenuItem>()
-                            .Concat(Frame.CurrentPage.ApplicationBar.MenuItems.Cast<ApplicationBarMenuItem>()).FirstOrDefault(i => i.Text == rest)
+                        var item = Screen.BarItems(Frame.CurrentPage).FirstOrDefault(i => i.Text == rest)
                             ?? throw new ArgumentException("the app bar has no " + rest);
                         if (!item.PerformClick())
                             return "refused: " + rest + " is disabled\n" + Screen.Draw(Frame);
@@ -97,10 +96,15 @@ namespace Phone
             return "app closed\n";
         }
 
+        UIElement Shown(string name)
+        {
+            return Screen.Find(Frame.CurrentPage, name) ?? throw new ArgumentException("nothing named " + name + " is shown");
+        }
+
         /// <summary>Queues the finger's samples, then lifts the finger from the element.</summary>
         void Gesture(string[] words)
         {
-            UIElement element = Screen.Find(Frame.CurrentPage, words[1]) ?? throw new ArgumentException("nothing named " + words[1] + " is shown");
+            UIElement element = Shown(words[1]);
             float[] at = words.Skip(3).Select(float.Parse).ToArray();
             var first = new Vector2(at[0], at[1]);
             if (words[2] == "tap")

@@ -93,7 +93,13 @@ namespace System.Windows.Controls
 
         protected override Size MeasureOverride(Size availableSize)
         {
-            return new Size(Math.Min(availableSize.Width, 12 * (Text ?? "").Length), 30);
+            return Measure(availableSize, Text);
+        }
+
+        /// <summary>12 points a letter, at most the room there is, and 30 high.</summary>
+        internal static Size Measure(Size availableSize, string text)
+        {
+            return new Size(Math.Min(availableSize.Width, 12 * (text ?? "").Length), 30);
         }
     }
 
@@ -104,7 +110,7 @@ namespace System.Windows.Controls
 
         protected override Size MeasureOverride(Size availableSize)
         {
-            return new Size(Math.Min(availableSize.Width, 12 * ("" + Content).Length), 30);
+            return TextBlock.Measure(availableSize, "" + Content);
         }
 
         public override void RaiseTap()

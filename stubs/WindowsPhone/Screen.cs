@@ -39,10 +39,17 @@ namespace WindowsPhone
             frame.Layout();
             screen.AppendLine(page.GetType().Name + " (" + page.Orientation + ")");
             Draw(screen, page, new Point());
-            if (page.ApplicationBar != null)
-                foreach (ApplicationBarMenuItem item in page.ApplicationBar.Buttons.Cast<object>().Concat(page.ApplicationBar.MenuItems.Cast<object>()))
-                    screen.AppendLine("  [" + item.Text + "]" + (item.IsEnabled ? "" : " disabled"));
+            foreach (ApplicationBarMenuItem item in BarItems(page))
+                screen.AppendLine("  [" + item.Text + "]" + (item.IsEnabled ? "" : " disabled"));
             return screen.ToString();
+        }
+
+        /// <summary>The page's app bar buttons, then its menu items.</summary>
+        public static IEnumerable<ApplicationBarMenuItem> BarItems(PhoneApplicationPage page)
+        {
+            if (page.ApplicationBar == null)
+                return new ApplicationBarMenuItem[0];
+            return page.ApplicationBar.Buttons.Cast<ApplicationBarMenuItem>().Concat(page.ApplicationBar.MenuItems.Cast<ApplicationBarMenuItem>());
         }
 
         /// <summary>The first shown element of that Name on the page, or null.</summary>

@@ -8,6 +8,7 @@ namespace ArtLove.Tests
     /// <summary>Starts the app on the device stand-in and types at it, as a user does.</summary>
     public abstract class DeviceTests
     {
+        protected const string Pictures = "/Data/Pictures/Renuar/";
         protected readonly Device Device = new Device();
         protected string Screen;
 

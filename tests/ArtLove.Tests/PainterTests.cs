@@ -11,7 +11,6 @@ namespace ArtLove.Tests
 {
     public class PainterTests : DeviceTests
     {
-        const string Pictures = "/Data/Pictures/Renuar/";
 
         [Fact]
         public void TappingAPainterShowsSixThumbnailsInRows()
@@ -67,7 +66,6 @@ namespace ArtLove.Tests
     /// <summary>Behind the trial check: the store's licence is set to paid by the tests alone.</summary>
     public class PaidPictureTests : DeviceTests, IDisposable
     {
-        const string Pictures = "/Data/Pictures/Renuar/";
         static readonly FieldInfo Trial = typeof(LicenseInformation).GetField("trial", BindingFlags.NonPublic | BindingFlags.Static);
 
         public PaidPictureTests()
