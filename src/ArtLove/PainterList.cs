@@ -47,9 +47,10 @@ namespace ArtLove
                 
                 // FileMode.Truncate needs the file to exist already and empties it first; a failure
                 // here or in saving is shown to the user as a message, not thrown.
-                IsolatedStorageFileStream fs = new IsolatedStorageFileStream(strXMLFile, FileMode.Truncate, IsolatedStorageFile.GetUserStoreForApplication());
-                painters.Save(fs);
-                fs.Close();
+                using (IsolatedStorageFileStream fs = new IsolatedStorageFileStream(strXMLFile, FileMode.Truncate, IsolatedStorageFile.GetUserStoreForApplication()))
+                {
+                    painters.Save(fs);
+                }
             }
             catch (Exception ex)
             { MessageBox.Show(ex.Message); }

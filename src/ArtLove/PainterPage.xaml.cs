@@ -81,6 +81,7 @@ namespace ArtLove
             String im = t.image;
 
             StreamResourceInfo retval = App.GetResourceStream(new Uri("Data/" + im, UriKind.Relative));
+            retval?.Stream.Dispose();
 
             string directory = t.dataImage;
             string[] listItems=t.listImage.Split(',');

@@ -23,7 +23,7 @@ namespace ArtLove
                 foreach (string imageName in imageNames)
                 {
                     string nameWithoutExt = "";
-                    Application.GetResourceStream(new Uri("Data/Pictures/" + directory + "/" + imageName.Trim(), UriKind.Relative));
+                    Application.GetResourceStream(new Uri("Data/Pictures/" + directory + "/" + imageName.Trim(), UriKind.Relative))?.Stream.Dispose();
                     var picture = new Picture();
                     try
                     {

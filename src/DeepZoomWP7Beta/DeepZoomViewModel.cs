@@ -25,7 +25,7 @@ namespace DeepZoomWP7Beta
                 new DeepZoomItemViewModel()
                 {
                     Title = "Carina Nebula [423 megapixel]",
-                    Dzi = "welcome-to-seadragon.dzi",
+                    Dzi = "carina-nebula.dzi",
                     ButtonImage = "http://www.seadragon.com/images/gallery/carinanebula.png",
                 },
                 new DeepZoomItemViewModel()

@@ -30,13 +30,13 @@ namespace PictureViewer
         {
             Size panelDesiredSize = new Size();
 
-            // index advances only inside the inner loop, so Columns of zero or less never moves it
-            // and the loop never ends when there are children.
+            // index advances only inside the inner loop, so a row holds at least one child: Columns
+            // of zero or less lays out one child a row.
             for (int index = 0; index < Children.Count; )
             {
                 double lineAccumulatedWidth = 0;
                 double lineDesiredHeight = 0;
-                for (int position = 0; position < Columns; position++)
+                for (int position = 0; position < Math.Max(Columns, 1); position++)
                 {
                     if (index >= Children.Count)
                         break;
@@ -72,7 +72,7 @@ namespace PictureViewer
             for (int index = 0; index < Children.Count; )
             {
                 double lineDesiredHeight = 0;
-                for (int position = 0; position < Columns; position++)
+                for (int position = 0; position < Math.Max(Columns, 1); position++)
                 {
                     if (index >= Children.Count)
                         break;
@@ -115,6 +115,7 @@ namespace PictureViewer
 
         protected virtual void OnColumnsChanged(object oldHeader, object newHeader)
         {
+            InvalidateMeasure();
         }
     }
 }

@@ -110,7 +110,7 @@ namespace PictureViewer
                 // file has none.
                 var painter = painters.First();
                 var image = painter.image;
-                Application.GetResourceStream(new Uri("Data/" + image, UriKind.Relative));
+                Application.GetResourceStream(new Uri("Data/" + image, UriKind.Relative))?.Stream.Dispose();
                 var images = painter.listImage.Split(',');
                 // The list goes into a static on PainterPage, which Back, Next and the slideshow
                 // read. Their lookup compares against FileName, so imageSource must use the same
@@ -124,7 +124,12 @@ namespace PictureViewer
             // Example: "/Data/Pictures/x/a_1.jpg" loads "/Data/Pictures/x/a.jpg".
             bitmapImage = new BitmapImage(new Uri(imageSource.Replace("_1.jpg", ".jpg"), UriKind.RelativeOrAbsolute));
             picture.Source = bitmapImage;
-            // Replaces any running slideshow timer and restarts the tick count.
+            // A timer paused on leaving starts again; initTimer then replaces it if the slideshow is
+            // on, and restarts the tick count.
+            if (stateTimer != null)
+            {
+                stateTimer.Change(1000, 1000);
+            }
             initTimer();
         }
 
@@ -132,6 +137,11 @@ namespace PictureViewer
         {
             base.OnNavigatedFrom(e);
             newPageInstance = false;
+            // The slideshow does not advance a page that is not shown.
+            if (stateTimer != null)
+            {
+                stateTimer.Change(Timeout.Infinite, Timeout.Infinite);
+            }
         }
 
         protected override void OnOrientationChanged(OrientationChangedEventArgs e)
@@ -247,12 +257,14 @@ namespace PictureViewer
                 }
                 else if (gesture.GestureType == GestureType.FreeDrag)
                 {
-                    // The first sample of a drag sets firstpoint, and each later sample overwrites
-                    // lastpoint, so at completion they hold the start and latest positions.
+                    // The first sample of a drag sets firstpoint and lastpoint, and each later sample
+                    // overwrites lastpoint, so at completion they hold the start and latest positions.
                     if (!isDrag)
                     {
                         firstpoint.X = p.X;
                         firstpoint.Y = p.Y;
+                        lastpoint.X = p.X;
+                        lastpoint.Y = p.Y;
                     }
                     else
                     {
@@ -358,20 +370,21 @@ namespace PictureViewer
         {
             try
             {
-                // SaveJpeg encodes at 80 by 60 pixels with orientation 0 and quality 80. ToArray
-                // returns the whole buffer regardless of the stream position, so no rewind is
-                // needed. The picture is stored with the current path as its name. Any failure is
-                // caught and nothing is saved.
+                // SaveJpeg encodes at the picture's own size with orientation 0 and quality 80.
+                // ToArray returns the whole buffer regardless of the stream position, so no rewind
+                // is needed. The picture is stored with the current path as its name. Any failure
+                // is caught, shown as a message, and nothing is saved.
                 var bmImage = new WriteableBitmap(bitmapImage);
                 MemoryStream saveStream = new MemoryStream();
-                bmImage.SaveJpeg(saveStream, 80, 60, 0, 80);
+                bmImage.SaveJpeg(saveStream, bmImage.PixelWidth, bmImage.PixelHeight, 0, 80);
                 using (MediaLibrary mediaLibrary = new MediaLibrary())
                 {
                     mediaLibrary.SavePicture(imageSource, saveStream.ToArray());
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 

@@ -230,6 +230,9 @@ namespace System.Windows.Media.Imaging
                 throw new FileNotFoundException("No picture at " + path);
         }
 
+        public int PixelWidth => bitmap.Width;
+        public int PixelHeight => bitmap.Height;
+
         public void SaveJpeg(Stream targetStream, int targetWidth, int targetHeight, int orientation, int quality)
         {
             using (SKBitmap sized = bitmap.Resize(new SKImageInfo(targetWidth, targetHeight), new SKSamplingOptions(SKFilterMode.Linear)))

@@ -234,6 +234,11 @@ namespace System.Windows
             ActualHeight = size.Height;
         }
 
+        /// <summary>The phone measures the page again each time it draws it.</summary>
+        public void InvalidateMeasure()
+        {
+        }
+
         internal virtual Size Own(Size size)
         {
             return size;

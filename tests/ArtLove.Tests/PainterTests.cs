@@ -106,24 +106,30 @@ namespace ArtLove.Tests
         }
 
         [Fact]
-        public void SlideShowStepsAfterFiveTicksAndTheMenuStopsAndRestartsIt()
+        public void SlideShowStepsAfterFiveTicksAndTheMenuStopsAndRestartsItAndLeavingStopsIt()
         {
             Assert.Contains("Image " + Pictures + "LuncheonOfTheBoatingParty.jpg", Run("wait 5"));
             Assert.Contains("[Start slide shows]", Run("bar Stop slide shows"));
             Assert.Contains("Image " + Pictures + "LuncheonOfTheBoatingParty.jpg", Run("wait 5"));
             Assert.Contains("[Stop slide shows]", Run("bar Start slide shows"));
             Assert.Contains("Image " + Pictures + "Moulin.jpg", Run("wait 5"));
+
+            var page = (PictureViewer.PicturePage)Device.App.RootFrame.CurrentPage;
+            Run("back", "wait 0");
+            page.maxTimer = page.timer + 2;
+            Run("wait 3");
+            Assert.Equal(Pictures + "Moulin_1.jpg", page.imageSource);
         }
 
         [Fact]
-        public void SavePutsASmallJpegIntoThePictureLibrary()
+        public void SavePutsTheWholePictureIntoThePictureLibrary()
         {
             string saved = Path.Combine(AppContext.BaseDirectory, "Pictures", "Data/Pictures/Renuar/Dancing_1.jpg");
             if (File.Exists(saved))
                 File.Delete(saved);
             Assert.Contains("! picture library: saved " + saved, Run("bar save"));
             using (SKBitmap picture = SKBitmap.Decode(Path.Combine(AppContext.BaseDirectory, "Data/Pictures/Renuar/Dancing.jpg")))
-            using (SKBitmap sized = picture.Resize(new SKImageInfo(80, 60), new SKSamplingOptions(SKFilterMode.Linear)))
+            using (SKBitmap sized = picture.Resize(new SKImageInfo(320, 240), new SKSamplingOptions(SKFilterMode.Linear)))
             using (SKData expected = SKImage.FromBitmap(sized).Encode(SKEncodedImageFormat.Jpeg, 80))
                 Assert.Equal(expected.ToArray(), File.ReadAllBytes(saved));
         }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
+using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
@@ -56,6 +57,14 @@ namespace ArtLove.Tests
             Assert.Equal(new Size(300, 170), panel.DesiredSize);
             Assert.Equal(new Point(200, 0), panel.Children[2].Position);
             Assert.Equal(new Point(100, 90), panel.Children[4].Position);
+
+            var unset = new MultiColumnsPanel();
+            unset.Children.Add(new Image { Width = 100, Height = 80 });
+            unset.Children.Add(new Image { Width = 100, Height = 80 });
+            var measure = new Thread(() => unset.Measure(new Size(480, 800))) { IsBackground = true };
+            measure.Start();
+            Assert.True(measure.Join(5000));
+            Assert.Equal(new Size(100, 160), unset.DesiredSize);
         }
 
         [Fact]
