@@ -77,12 +77,12 @@ namespace PictureViewer
                     if (index >= Children.Count)
                         break;
 
-                    UIElement OrientationControl = Children[index];
-                    if (OrientationControl != null)
+                    UIElement child = Children[index];
+                    if (child != null)
                     {
-                        OrientationControl.Arrange(new Rect(arrangePosition, OrientationControl.DesiredSize));
-                        arrangePosition.X += OrientationControl.DesiredSize.Width;
-                        lineDesiredHeight = Math.Max(lineDesiredHeight, OrientationControl.DesiredSize.Height);
+                        child.Arrange(new Rect(arrangePosition, child.DesiredSize));
+                        arrangePosition.X += child.DesiredSize.Width;
+                        lineDesiredHeight = Math.Max(lineDesiredHeight, child.DesiredSize.Height);
                     }
 
                     index++;
@@ -109,11 +109,11 @@ namespace PictureViewer
 
         static void OnColumnsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            MultiColumnsPanel MultiColumnsPanel = (MultiColumnsPanel)d;
-            MultiColumnsPanel.OnColumnsChanged(e.OldValue, e.NewValue);
+            MultiColumnsPanel panel = (MultiColumnsPanel)d;
+            panel.OnColumnsChanged(e.OldValue, e.NewValue);
         }
 
-        protected virtual void OnColumnsChanged(object oldHeader, object newHeader)
+        protected virtual void OnColumnsChanged(object oldValue, object newValue)
         {
             InvalidateMeasure();
         }

@@ -13,15 +13,15 @@ namespace PinchZoom
     {
         public static float GetScaleFactor(Vector2 position1, Vector2 position2, Vector2 delta1, Vector2 delta2)
         {
-            // Despite the names, these are the finger positions from the previous sample, because
-            // each delta is the movement since then.
-            Vector2 currentPos1 = position1 - delta1;
-            Vector2 currentPos2 = position2 - delta2;
+            // Each delta is the movement since the previous sample, so these are the finger
+            // positions then.
+            Vector2 previousPos1 = position1 - delta1;
+            Vector2 previousPos2 = position2 - delta2;
 
             // Get the current distance and the distance from the last frame
             // together we can build the scale we need to change by
             float currentDist = Vector2.Distance(position1, position2);
-            float oldDist = Vector2.Distance(currentPos1, currentPos2);
+            float oldDist = Vector2.Distance(previousPos1, previousPos2);
 
             // If either distance is zero, the code would divide by zero or make the object vanish,
             // so the scale stays unchanged.
@@ -45,14 +45,14 @@ namespace PinchZoom
             // This is the last frame's position, that is, where our fingers
             // were during the last frame. This is a little confusing because
             // we actually are working from the back towards the front.
-            Vector2 currentPos1 = position1 - delta1;
-            Vector2 currentPos2 = position2 - delta2;
+            Vector2 previousPos1 = position1 - delta1;
+            Vector2 previousPos2 = position2 - delta2;
 
             // The idea here is to pretend we're moving the sprite around in the last
             // frame to figure out where it would have been had we scaled it. This is so we
             // can figure out where it is in the current frame.
-            Vector2 globPos1 = position1 + (objectPos - currentPos1) * scaleFactor;
-            Vector2 globPos2 = position2 + (objectPos - currentPos2) * scaleFactor;
+            Vector2 globPos1 = position1 + (objectPos - previousPos1) * scaleFactor;
+            Vector2 globPos2 = position2 + (objectPos - previousPos2) * scaleFactor;
 
             // Simple midpoint using the two finger points
             Vector2 midPoint = (globPos1 + globPos2) / 2;
