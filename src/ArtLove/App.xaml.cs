@@ -85,9 +85,9 @@ namespace ArtLove
             {
                 // Painters.xml is reloaded on activation only when the view model is not already
                 // holding data.
-                PainterList t = new PainterList();
-                t.Load("Data/Painters.xml");
-                App.ViewModel.LoadData(t);
+                PainterList painterList = new PainterList();
+                painterList.Load("Data/Painters.xml");
+                App.ViewModel.LoadData(painterList);
             }
 
         

@@ -18,12 +18,12 @@ namespace ArtLove
         /// </summary>
         public void Load(string strXMLFile)
         {
-                 // The path is relative to the app package; a missing resource makes retval null
-                 // and the next line throws.
-                 StreamResourceInfo retval = App.GetResourceStream(new Uri(strXMLFile, UriKind.Relative));
+                 // The path is relative to the app package; a missing resource gives null and the
+                 // next line throws.
+                 StreamResourceInfo resource = App.GetResourceStream(new Uri(strXMLFile, UriKind.Relative));
 
 
-                 StreamReader sr = new StreamReader(retval.Stream);
+                 StreamReader sr = new StreamReader(resource.Stream);
 
                     var xdoc = XDocument.Load(sr);
                     var painters =

@@ -76,15 +76,12 @@ namespace ArtLove
             PainterList list = new PainterList();
             list.Load("Data/"+file);
 
-            Painter t = list.First();
+            Painter painter = list.First();
 
-            String im = t.image;
+            App.GetResourceStream(new Uri("Data/" + painter.image, UriKind.Relative))?.Stream.Dispose();
 
-            StreamResourceInfo retval = App.GetResourceStream(new Uri("Data/" + im, UriKind.Relative));
-            retval?.Stream.Dispose();
-
-            string directory = t.dataImage;
-            string[] listItems=t.listImage.Split(',');
+            string directory = painter.dataImage;
+            string[] listItems=painter.listImage.Split(',');
             Images = new ObservableCollection<Picture>();
             images = PicturesLoader.LoadPicturesFromStorage(directory,listItems);
             

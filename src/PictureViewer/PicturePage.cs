@@ -109,8 +109,7 @@ namespace PictureViewer
                 // Only the first painter in the category file is used, and First throws if the
                 // file has none.
                 var painter = painters.First();
-                var image = painter.image;
-                Application.GetResourceStream(new Uri("Data/" + image, UriKind.Relative))?.Stream.Dispose();
+                Application.GetResourceStream(new Uri("Data/" + painter.image, UriKind.Relative))?.Stream.Dispose();
                 var images = painter.listImage.Split(',');
                 // The list goes into a static on PainterPage, which Back, Next and the slideshow
                 // read. Their lookup compares against FileName, so imageSource must use the same
