@@ -324,7 +324,7 @@ namespace PictureViewer
             }
         }
 
-        private void SetOrgirinScale(UIElement element, double scaleValue, double CenterX, double CenterY)
+        private void SetOriginScale(UIElement element, double scaleValue, double CenterX, double CenterY)
         {
             ScaleTransform scale = element.RenderTransform as ScaleTransform;
             if (scale == null)
@@ -359,9 +359,9 @@ namespace PictureViewer
         private void Restore_Click(object sender, EventArgs e)
         {
             releaseRAM();
-            // Multiplying by 1/1.3 undoes one tap: 1.69 becomes 1.3, and 1.3 becomes 1. The centre
+            // Multiplying by 1/zoom undoes one tap: 1.69 becomes 1.3, and 1.3 becomes 1. The centre
             // moves to the middle of the page.
-            SetScale(picture, 1 / 1.3, ActualWidth / 2, ActualHeight / 2, true);
+            SetScale(picture, 1 / zoom, ActualWidth / 2, ActualHeight / 2, true);
             checkRAM();
         }
 
